@@ -131,13 +131,12 @@ public class EventRacingDlg : BasePopupUI {
                         });
                     }
                     long st = XUtils.Tools.convertDateTimeToSecond (match.startTime);
-                    // Subtracting a negative constant adds 928746 seconds to the stored server
-                    // time. The detail countdown uses the same offset, so the list and the detail
+                    // The detail countdown reads the same server time, so the list and the detail
                     // screen show the same remaining time.
-                    long sn = LocalDB.serverTime - (-928746L);
+                    long sn = LocalDB.serverTime;
                     long en = XUtils.Tools.convertDateTimeToSecond (match.finishTime);
                     // Start a new-tag leaderboard fetch only when the event has already both
-                    // started and finished by the adjusted server time, and only if no other fetch
+                    // started and finished by the server time, and only if no other fetch
                     // is in flight. The fetch asks for up to 99 entries, unlike the single-entry
                     // fetch for the previous tag.
                     if (!gettingReward && LocalDB.getEventWeakRewardState (match.newRankTag) && en < sn && st < sn) {
@@ -302,7 +301,7 @@ public class EventRacingDlg : BasePopupUI {
                     numText = child.GetComponent<Text> ();
                     if (numText != null) {
                         long st = XUtils.Tools.convertDateTimeToSecond (match.startTime);
-                        long sn = LocalDB.serverTime - (-928746L);
+                        long sn = LocalDB.serverTime;
                         long en = XUtils.Tools.convertDateTimeToSecond (match.finishTime);
                         if (st > sn + (int)Time.timeSinceLevelLoad || en < sn + (int)Time.timeSinceLevelLoad || string.IsNullOrEmpty(match.newRankTag)) {
                             numText.text = "0d 0h 0m";
