@@ -80,13 +80,17 @@ public static class LocalDB {
         return PlayerPrefs.GetInt ("EventRewardDiamond" + type + rankTag, 0);
     }
 
+    /// <summary>The player's rank in a board reply of the server: its first line.</summary>
+    private static int parseRank (string dataStr) {
+        return int.Parse (dataStr.Split ('\n') [0]);
+    }
+
     /// <summary>
     /// A round's final board: records the player's rank and the weekly reward it earns from the
-    /// event's newReward, and offers that reward to the dialog. dataStr is the server's reply: the
-    /// player's rank on its first line.
+    /// event's newReward, and offers that reward to the dialog.
     /// </summary>
     public static void updateLastRankData (XGlobal.RankType rankType, int idx, string rankTag, string dataStr) {
-        int rank = int.Parse (dataStr.Split ('\n') [0]);
+        int rank = parseRank (dataStr);
         PlayerPrefs.SetInt ("EventWeakRank" + rankTag, rank);
         XGameConfigs.EventReward rewards = XGlobal.eventsMatchList [idx].newReward;
         XGameConfigs.Reward reward = null;
@@ -106,7 +110,7 @@ public static class LocalDB {
 
     /// <summary>Sets the event's myNewRank; last, the round is over, also records it as final.</summary>
     public static void updateCurRankData (XGlobal.RankType rankType, int idx, string rankTag, string dataStr, bool last) {
-        XGlobal.eventsMatchList [idx].myNewRank = int.Parse (dataStr.Split ('\n') [0]);
+        XGlobal.eventsMatchList [idx].myNewRank = parseRank (dataStr);
         if (last) {
             updateLastRankData (rankType, idx, rankTag, dataStr);
         }
