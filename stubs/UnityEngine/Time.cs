@@ -24,7 +24,10 @@ namespace UnityEngine {
         internal static void resume (IEnumerator routine) {
             if (routine.MoveNext ()) {
                 WaitForSeconds wait = routine.Current as WaitForSeconds;
-                waiting.Add (new KeyValuePair<float, IEnumerator> (timeSinceLevelLoad + (wait == null ? 0 : wait.seconds), routine));
+                float dueAt = timeSinceLevelLoad + (wait == null ? 0 : wait.seconds);
+                // Kept in order of due time, so Advance resumes the earliest first.
+                int at = waiting.FindIndex (entry => entry.Key > dueAt);
+                waiting.Insert (at < 0 ? waiting.Count : at, new KeyValuePair<float, IEnumerator> (dueAt, routine));
             }
         }
     }
