@@ -325,23 +325,23 @@ public class EventRacingDlg : BasePopupUI {
 
                 child = racingDetailPanel.Find ("Btn-Racing");
                 if (child != null) {
-                    Transform po = child.Find ("Text");
-                    Transform noPo = child.Find ("TextNeedLevel");
-                    if (po != null && noPo != null) {
-                        Text poText = po.GetComponent<Text> ();
-                        Text noPoText = noPo.GetComponent<Text> ();
-                        if (poText != null && noPoText != null) {
+                    Transform raceLabel = child.Find ("Text");
+                    Transform needCarLabel = child.Find ("TextNeedLevel");
+                    if (raceLabel != null && needCarLabel != null) {
+                        Text raceText = raceLabel.GetComponent<Text> ();
+                        Text needCarText = needCarLabel.GetComponent<Text> ();
+                        if (raceText != null && needCarText != null) {
                             if (match.needCarIdx >= 0) {
                                 curSelectCarList = new List<XGameConfigs.Car>();
                                 curSelectCarList.Add(XGameConfigs.instance.cars[match.needCarIdx]);
                                 if (LocalDB.isCarUnlocked (match.needCarIdx, XGlobal.instance.getCarNameByIdx (match.needCarIdx))) {
-                                    po.gameObject.SetActive (true);
-                                    noPo.gameObject.SetActive (false);
+                                    raceLabel.gameObject.SetActive (true);
+                                    needCarLabel.gameObject.SetActive (false);
                                 } else {
-                                    po.gameObject.SetActive (false);
-                                    noPo.gameObject.SetActive (true);
+                                    raceLabel.gameObject.SetActive (false);
+                                    needCarLabel.gameObject.SetActive (true);
                                     //还没购买，显示需要解锁
-                                    noPoText.text = XGlobal.instance.getCarNameByIdx (match.needCarIdx) + "\nNEEDED";
+                                    needCarText.text = XGlobal.instance.getCarNameByIdx (match.needCarIdx) + "\nNEEDED";
                                 }
                                 // A list with a single required car always starts at position 0.
                                 curCarListIdx = 0;
@@ -375,8 +375,8 @@ public class EventRacingDlg : BasePopupUI {
                                 // otherwise on the found unlocked car.
                                 if (XGameConfigs.instance.cars [LocalDB.curCarIdx].carRangeId == match.needCarRange
                                     || (unlockCarIdx >= 0 && LocalDB.isCarUnlocked(unlockCarIdx, XGlobal.instance.getCarNameByIdx(unlockCarIdx)))) {
-                                    po.gameObject.SetActive (true);
-                                    noPo.gameObject.SetActive (false);
+                                    raceLabel.gameObject.SetActive (true);
+                                    needCarLabel.gameObject.SetActive (false);
                                     if (XGameConfigs.instance.cars [LocalDB.curCarIdx].carRangeId == match.needCarRange) {
                                         //设置当前车的Idx
                                         curCarListIdx = getCarListIdx (XGlobal.instance.getCarNameByIdx(LocalDB.curCarIdx));
@@ -384,15 +384,15 @@ public class EventRacingDlg : BasePopupUI {
                                         curCarListIdx = getCarListIdx(XGlobal.instance.getCarNameByIdx(unlockCarIdx));
                                     }
                                 } else {
-                                    po.gameObject.SetActive (false);
-                                    noPo.gameObject.SetActive (true);
+                                    raceLabel.gameObject.SetActive (false);
+                                    needCarLabel.gameObject.SetActive (true);
                                     //还没购买
-                                    noPoText.text = "\"" + match.needCarRange + "\" LEVEL\nCAR NEEDED";
+                                    needCarText.text = "\"" + match.needCarRange + "\" LEVEL\nCAR NEEDED";
                                     curCarListIdx = 0;
                                 }
                             } else {//无车辆限制，默认当前车，
-                                po.gameObject.SetActive (true);
-                                noPo.gameObject.SetActive (false);
+                                raceLabel.gameObject.SetActive (true);
+                                needCarLabel.gameObject.SetActive (false);
                                 curSelectCarList = XGameConfigs.instance.cars;
                                 curCarListIdx = getCarListIdx(XGlobal.instance.getCarNameByIdx(LocalDB.curCarIdx));
                             }
