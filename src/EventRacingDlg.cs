@@ -527,8 +527,7 @@ public class EventRacingDlg : BasePopupUI {
     }
 
     public void commonClick(GameObject btn){
-        string btnName = btn.name;
-        switch (btnName) {
+        switch (btn.name) {
             // Button names map to event slots in order: Event01 is index 0. The detail view then
             // reads XGlobal.curEventIdx.
             case "Event01":
